@@ -8,7 +8,6 @@
  * to build a checkbox overlay whose ticked entries are then fixed.
  */
 using ADControlAPI;
-using ICSharpCode.AvalonEdit.Highlighting;
 using Library_PM_FAC.Infrastructure;
 using Library_PM_FAC.Internal;
 using Library_PM_FAC.PMOps;
