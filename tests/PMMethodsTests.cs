@@ -12,11 +12,11 @@ namespace Library_PM_FAC.Tests
     public class PMMethodsTests
     {
         [Fact]
-        public void GetAllToolPathsKeepsInnerQuotesAndDropsShortNames()
+        public void GetAllToolPathsKeepsInnerQuotesAndOneCharacterNames()
         {
             TestSession.Start("instance|1|Part|1|", "toolpath|Rough 1|free|0|0|0", "toolpath|Finish'2|free|0|0|0", "toolpath|A|free|0|0|0");
 
-            Assert.Equal(new[] { "Rough 1", "Finish'2" }, PMMethods.PMGetAllToolPaths());
+            Assert.Equal(new[] { "Rough 1", "Finish'2", "A" }, PMMethods.PMGetAllToolPaths());
         }
 
         [Fact]

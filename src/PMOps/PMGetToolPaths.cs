@@ -19,6 +19,8 @@ namespace Library_PM_FAC.PMOps
         {
             // Replaced even with no connection, so callers then see an empty list.
             PMStatic.TPList = new List<TPObject>();
+            // Error entries of an earlier listing are dropped; multi-axis entries stay.
+            PMStatic.TPErrorList.RemoveAll(x => x.EndsWith(" | [TP_ERROR]"));
             // Is PM instance present
             bool PMPresent = InternalStatic.ActivePMInstance != null;
             if (!PMPresent) { Log.Echo("-- PM error, no connection"); }

@@ -28,6 +28,13 @@ namespace Library_PM_FAC.PMOps
                 Log.Echo("-- PM error, no connection");
                 return;
             }
+            // Returns before PM is suspended when no listed toolpath has the name, as with the
+            // empty name.
+            if (tp == null)
+            {
+                Log.Echo("-- TP error, no toolpath selected");
+                return;
+            }
 
             /* SUSPEND PM */
             PMGeneral.PMOff();

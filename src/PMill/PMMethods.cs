@@ -16,8 +16,7 @@ namespace Library_PM_FAC.PMill
 
         /// <summary>
         /// Keeps only reply lines that end in a quote and takes the text between the first and last
-        /// quote. For example, a line ending in 'Rough1' yields Rough1. Empty names and names one
-        /// character long are not added.
+        /// quote. For example, a line ending in 'Rough1' yields Rough1. Empty names are not added.
         /// </summary>
         public static List<string> PMGetAllToolPaths()
         {
@@ -33,7 +32,7 @@ namespace Library_PM_FAC.PMill
                     int last = arr[i].LastIndexOf('\'');
                     string value = arr[i].Substring(start + 1, last - start - 1);
 
-                    if (value.Length > 1)
+                    if (value.Length > 0)
                         list.Add(value);
                 }
             }

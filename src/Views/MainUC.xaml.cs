@@ -31,8 +31,8 @@ namespace Library_PM_FAC.Views
     public partial class MainUC : UserControl
     {
         /// <summary>
-        /// Set by whichever of Set All Fixed, Set Selected Fixed or Set All Free runs first; only
-        /// that first run changes whether Swap All is enabled.
+        /// Set when Set All Fixed or Set Selected Fixed enables Swap All, and cleared when Set All
+        /// Free disables it again.
         /// </summary>
         private bool InitialTPCollectionDone = false;
         /// <summary>
@@ -52,7 +52,7 @@ namespace Library_PM_FAC.Views
         }
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // Swap All starts disabled; only a first run that sets toolpaths fixed enables it.
+            // Swap All starts disabled; a run that sets toolpaths fixed enables it.
             SwapUIState(false);
             // The selection list overlay is declared visible and covering the whole panel, so it
             // is hidden here before startup.
@@ -79,7 +79,8 @@ namespace Library_PM_FAC.Views
             Task.Factory.StartNew(() =>
             {
                 //Connect PM instance [Common]
-                bool pmState = PMInstanceConnect();
+                bool pmState = false;
+                HandleJob(() => pmState = PMInstanceConnect());
                 // StartUpCompleted touches WPF controls, which may only be used on the dispatcher
                 // thread, so the result is handed back through Invoke.
                 Application.Current.Dispatcher.Invoke((ThreadStart)(() => StartUpCompleted(pmState)));
@@ -290,7 +291,7 @@ namespace Library_PM_FAC.Views
             {
                 // Both calls after the work reach the UI through Invoke; their order matters
                 // because ErrEcho prints nothing while the overlay is still visible.
-                PMGetToolPaths.ListTPParams();
+                HandleJob(PMGetToolPaths.ListTPParams);
                 HandleEventComplete();
                 HandleErrorEcho();
             });
@@ -301,9 +302,8 @@ namespace Library_PM_FAC.Views
             HandleOverlay();
             Task.Factory.StartNew(() =>
             {
-                PMSetFixedDirection.SetAll();
-                // Example: Set All Free run first leaves Swap All disabled and sets the flag, so a
-                // later Set All Fixed no longer enables it.
+                HandleJob(PMSetFixedDirection.SetAll);
+                // Example: after Set All Free the flag is clear, so Set All Fixed enables Swap All.
                 if (!InitialTPCollectionDone)
                 {
                     InitialTPCollectionDone = !InitialTPCollectionDone;
@@ -319,7 +319,7 @@ namespace Library_PM_FAC.Views
             HandleOverlay();
             Task.Factory.StartNew(() =>
             {
-                PMSwapDirection.SwapAll();
+                HandleJob(PMSwapDirection.SwapAll);
                 HandleEventComplete();
                 HandleErrorEcho();
             });
@@ -334,7 +334,7 @@ namespace Library_PM_FAC.Views
             HandleOverlay();
             Task.Factory.StartNew(() =>
             {
-                PMSwapSingleSelected.SwapEntity();
+                HandleJob(PMSwapSingleSelected.SwapEntity);
                 HandleEventComplete();
                 HandleErrorEcho();
             });
@@ -343,29 +343,45 @@ namespace Library_PM_FAC.Views
         {
             // The active toolpath name is read on the UI thread before the task starts; an empty
             // name returns before the overlay is shown, so no toggle is left unpaired.
-            string activeTP = PMGeneral.PMCheckGetActiveTP();
+            string activeTP = "";
+            HandleJob(() => activeTP = PMGeneral.PMCheckGetActiveTP());
             if (activeTP == "") return;
             ResetErrorList();
             HandleOverlay();
             Task.Factory.StartNew(() =>
             {
-                PMSwapActiveTP.SwapActive(activeTP);
+                HandleJob(() => PMSwapActiveTP.SwapActive(activeTP));
                 HandleEventComplete();
                 HandleErrorEcho();
             });
         }
         private void UIToggle_SwapTP_PMSingleSelected_Click(object sender, RoutedEventArgs e)
         {
-            string activeTP = PMGeneral.PMCheckGetActiveTP();
+            string activeTP = "";
+            HandleJob(() => activeTP = PMGeneral.PMCheckGetActiveTP());
             if (activeTP == "") return;
             ResetErrorList();
             HandleOverlay();
             Task.Factory.StartNew(() =>
             {
-                PMSwapActiveTP.SwapActive(activeTP);
+                HandleJob(() => PMSwapActiveTP.SwapActive(activeTP));
                 HandleEventComplete();
                 HandleErrorEcho();
             });
+        }
+        /// <summary>
+        /// Logs what a job throws, so the overlay toggle and error echo after it still run.
+        /// </summary>
+        private void HandleJob(Action job)
+        {
+            try
+            {
+                job();
+            }
+            catch (Exception ex)
+            {
+                Log.Echo("-- PM error: " + ex.Message);
+            }
         }
         public void HandleEventComplete()
         {
@@ -399,7 +415,7 @@ namespace Library_PM_FAC.Views
             {
                 // Toolpaths are listed afresh so the checklist matches the instance's current
                 // orientation types.
-                PMGetToolPaths.ListTPParams();
+                HandleJob(PMGetToolPaths.ListTPParams);
                 HandleEventComplete();
                 // The show-fixed box is cleared to match the addAll=false build that follows.
                 Application.Current.Dispatcher.Invoke((ThreadStart)(() =>
@@ -451,7 +467,7 @@ namespace Library_PM_FAC.Views
             HandleOverlay();
             Task.Factory.StartNew(() =>
             {
-                PMSetFixedDirection.SetSpecific(selectedItems);
+                HandleJob(() => PMSetFixedDirection.SetSpecific(selectedItems));
                 if (!InitialTPCollectionDone)
                 {
                     InitialTPCollectionDone = !InitialTPCollectionDone;
@@ -497,12 +513,12 @@ namespace Library_PM_FAC.Views
             HandleOverlay();
             Task.Factory.StartNew(() =>
             {
-                PMSetFixedDirection.SetAllFree();
-                if (!InitialTPCollectionDone)
+                HandleJob(PMSetFixedDirection.SetAllFree);
+                if (InitialTPCollectionDone)
                 {
                     InitialTPCollectionDone = !InitialTPCollectionDone;
-                    // Only on a first run does this disable Swap All, and because the flag is now
-                    // set, a later fixed run leaves it disabled.
+                    // Disables Swap All after a fixed run and clears the flag, so a later fixed run
+                    // enables it again.
                     SwapFixedIsSet(false);
                 }
                 HandleEventComplete();
