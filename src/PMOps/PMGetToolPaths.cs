@@ -59,16 +59,16 @@ namespace Library_PM_FAC.PMOps
                     /* activate fixed tp names */
                     if (pFrom > 0)
                     {
-                        ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nACTIVATE Toolpath {'"'}{item}{'"'}\n");
+                        ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nACTIVATE Toolpath \"{item}\"\n");
                     }
 
                     string command = pFrom > 0 ?
-                        $"PRINT PAR TERSE {'"'}entity({'\''}toolpath{'\''},{'\''}{'\''}).OrientationVector.Type{'"'}" :
-                        $"PRINT PAR TERSE {'"'}entity({'\''}toolpath{'\''},{'\''}{item}{'\''}).OrientationVector.Type{'"'}";
+                        $"PRINT PAR TERSE \"entity('toolpath','').OrientationVector.Type\"" :
+                        $"PRINT PAR TERSE \"entity('toolpath','{item}').OrientationVector.Type\"";
 
                     string simOV_Command = pFrom > 0 ?
-                        $"PRINT PAR TERSE {'"'}entity({'\''}toolpath{'\''},{'\''}{'\''}).ApplySimOVs{'"'}" :
-                        $"PRINT PAR TERSE {'"'}entity({'\''}toolpath{'\''},{'\''}{item}{'\''}).ApplySimOVs{'"'}";
+                        $"PRINT PAR TERSE \"entity('toolpath','').ApplySimOVs\"" :
+                        $"PRINT PAR TERSE \"entity('toolpath','{item}').ApplySimOVs\"";
 
                     // Line breaks are stripped so the value compares directly, e.g. 1 for an
                     // enabled override.

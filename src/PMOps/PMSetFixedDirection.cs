@@ -46,12 +46,12 @@ namespace Library_PM_FAC.PMOps
             PMGeneral.PMOff();
             PMGeneral.PMLock();
             PMGeneral.PMToolBars(false);
-            // The interpolation inserts a literal 0 into the edit-history replay option for the
-            // edits that follow. The next two commands send a blank machine tool name and switch
-            // the ribbon to its Home tab.
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nEDIT PAR 'powermill.Options.ToolpathOpts.EditHistory.Replay' \"{0}\"");
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"ACTIVATE MACHINETOOL \" \"");
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"FORM RIBBON TAB \"{"Home"}\"");
+            // The first command sets the edit-history replay option to 0 for the edits that
+            // follow. The next two commands send a blank machine tool name and switch the ribbon
+            // to its Home tab.
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "\nEDIT PAR 'powermill.Options.ToolpathOpts.EditHistory.Replay' \"0\"");
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "ACTIVATE MACHINETOOL \" \"");
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "FORM RIBBON TAB \"Home\"");
 
             for (int i = 0; i < PMStatic.TPList.Count; i++)
             {
@@ -65,7 +65,7 @@ namespace Library_PM_FAC.PMOps
                     ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nACTIVATE Toolpath \"{tp.Name}\"\n");
                     // Sets polar milling to 0 and the orientation vector type to fixed direction
                     // on the toolpath that was just activated.
-                    string actCMD = $"EDIT PAR 'PolarMilling.Active' '{0}' EDIT PAR 'OrientationVector.Type' 'fixed_direction'";
+                    string actCMD = "EDIT PAR 'PolarMilling.Active' '0' EDIT PAR 'OrientationVector.Type' 'fixed_direction'";
                     ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, actCMD);
 
                     // CheckMultiAxisMode reads the active toolpath, which is why activation comes
@@ -112,9 +112,9 @@ namespace Library_PM_FAC.PMOps
             PMGeneral.PMOff();
             PMGeneral.PMLock();
             PMGeneral.PMToolBars(false);
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nEDIT PAR 'powermill.Options.ToolpathOpts.EditHistory.Replay' \"{0}\"");
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"ACTIVATE MACHINETOOL \" \"");
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"FORM RIBBON TAB \"{"Home"}\"");
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "\nEDIT PAR 'powermill.Options.ToolpathOpts.EditHistory.Replay' \"0\"");
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "ACTIVATE MACHINETOOL \" \"");
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "FORM RIBBON TAB \"Home\"");
 
             for (int i = 0; i < PMStatic.TPList.Count; i++)
             {
@@ -123,7 +123,7 @@ namespace Library_PM_FAC.PMOps
                 {
                     Log.Echo("Convert: " + tp.Name);
                     ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nACTIVATE Toolpath \"{tp.Name}\"\n");
-                    string actCMD = $"EDIT PAR 'PolarMilling.Active' '{0}' EDIT PAR 'OrientationVector.Type' 'fixed_direction'";
+                    string actCMD = "EDIT PAR 'PolarMilling.Active' '0' EDIT PAR 'OrientationVector.Type' 'fixed_direction'";
                     ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, actCMD);
 
                     int isMultiAxis = PMMethods.CheckMultiAxisMode();
@@ -163,9 +163,9 @@ namespace Library_PM_FAC.PMOps
             PMGeneral.PMOff();
             PMGeneral.PMLock();
             PMGeneral.PMToolBars(false);
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nEDIT PAR 'powermill.Options.ToolpathOpts.EditHistory.Replay' \"{0}\"");
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"ACTIVATE MACHINETOOL \" \"");
-            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"FORM RIBBON TAB \"{"Home"}\"");
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "\nEDIT PAR 'powermill.Options.ToolpathOpts.EditHistory.Replay' \"0\"");
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "ACTIVATE MACHINETOOL \" \"");
+            ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "FORM RIBBON TAB \"Home\"");
 
             for (int i = 0; i < PMStatic.TPList.Count; i++)
             {
@@ -174,7 +174,7 @@ namespace Library_PM_FAC.PMOps
                 ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nACTIVATE Toolpath \"{tp.Name}\"\n");
                 // Turns tool-axis orientation off and sets polar milling to 0 on the toolpath just
                 // activated.
-                string actCMD = $"\nEDIT TOOLAXIS ORIENTATION OFF EDIT PAR 'PolarMilling.Active' '{0}'\n";
+                string actCMD = "\nEDIT TOOLAXIS ORIENTATION OFF EDIT PAR 'PolarMilling.Active' '0'\n";
                 ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, actCMD);
 
             }

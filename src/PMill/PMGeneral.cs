@@ -33,13 +33,12 @@ namespace Library_PM_FAC.PMill
         public static string PMCheckGetActiveTP()
         {
             string value = "";
-            // The doubled braces in the interpolated string send a literal ${...} expression. An
-            // empty name asks about the active toolpath, and a reply of 0 means there is none, in
-            // which case an empty string is returned.
-            string checkTPExists = (ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"print par terse ${{entity_exists('toolpath', '')}}")).ToString();
+            // An empty name asks about the active toolpath, and a reply of 0 means there is none,
+            // in which case an empty string is returned.
+            string checkTPExists = (ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "print par terse ${entity_exists('toolpath', '')}")).ToString();
             if (checkTPExists.Replace("\r\n", "") != "0")
             {
-                string response = (ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"print $entity('toolpath';'').name")).ToString();
+                string response = (ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, "print $entity('toolpath';'').name")).ToString();
                 value = response.Replace("\r\n", "");
                 Log.Echo("Active Toolpath Exists: " + value);
             }
@@ -97,7 +96,7 @@ namespace Library_PM_FAC.PMill
         /// </summary>
         public static void PMResetInit(PMObject inst)
         {
-            string value = "\nDIALOGS MESSAGE OFF\nDIALOGS ERROR OFF\nRESET ALL\nPROJECT AUTO_SAVE_INTERVAL  \"" + 0.ToString() + "\"\nEXPLORER RAISE\nFORM RIBBON BACKSTAGE CLOSE RESET ALL\n\nDIALOGS MESSAGE ON\nDIALOGS ERROR ON\n";
+            string value = "\nDIALOGS MESSAGE OFF\nDIALOGS ERROR OFF\nRESET ALL\nPROJECT AUTO_SAVE_INTERVAL  \"0\"\nEXPLORER RAISE\nFORM RIBBON BACKSTAGE CLOSE RESET ALL\n\nDIALOGS MESSAGE ON\nDIALOGS ERROR ON\n";
             ADAPI.PowerMILL_ExcecuteCommand(inst, value);
         }
 
