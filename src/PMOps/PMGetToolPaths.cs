@@ -98,16 +98,15 @@ namespace Library_PM_FAC.PMOps
                         tpErrors = true;
                         PMStatic.TPErrorList.Add(item + " | [TP_ERROR]");
                     }
-                    var addTP_Referance = new TPObject
+                    //Add to TP_list
+                    PMStatic.TPList.Add(new TPObject
                     {
                         Name = item,
                         AxisType = PM_ExecOV,
                         SimOVEnabled = PM_SimOV == "1",
                         AzimuthAngle = azimuthVal,
                         HasError = tpErrors //TP error
-                    };
-                    //Add to TP_list
-                    PMStatic.TPList.Add(addTP_Referance);
+                    });
                     Log.Echo($"{item} | {PM_ExecOV} | {(PM_SimOV == "1" ? "Yes" : "No")} | {azimuthVal}");
                 }
                 Log.Echo("---------- [Info] ----------");

@@ -18,7 +18,7 @@ namespace Library_PM_FAC.PMOps
         /// control edit act on the active toolpath, so they apply to whichever toolpath is active
         /// after the simulate command.
         /// </summary>
-        public static void SwapActive(string tp)
+        public static void SwapActive(string selected)
         {
             if (InternalStatic.ActivePMInstance == null)
             {
@@ -30,7 +30,6 @@ namespace Library_PM_FAC.PMOps
             PMGeneral.PMOff();
             PMGeneral.PMLock();
 
-            string selected = tp;
             Log.Echo("Swap: " + selected);
 
             ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, $"\nSIMULATE TOOLPATH \"{selected}\"\n");

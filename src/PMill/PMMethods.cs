@@ -72,8 +72,8 @@ namespace Library_PM_FAC.PMill
         public static int CheckMultiAxisMode()
         {
             string cmd = $"\nPRINT PAR TERSE \"entity('toolpath','').IsMultiAxis()\"\n";
-            object isEntity = ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, cmd);
-            return Convert.ToInt32(isEntity.ToString().Replace("\r\n", ""));
+            object response = ADAPI.PowerMILL_ExcecuteCommand(InternalStatic.ActivePMInstance, cmd);
+            return Convert.ToInt32(response.ToString().Replace("\r\n", ""));
         }
 
         /// <summary>

@@ -200,14 +200,14 @@ namespace Library_PM_FAC.Views
             {
                 // Matching is by display text; informational lines never match because their text
                 // is not in PMInstanceList.
-                var selsected = UIDropDownPMInstances.SelectedItem.ToString();
+                var selected = UIDropDownPMInstances.SelectedItem.ToString();
                 foreach (var pmInst in InternalStatic.PMInstanceList)
                 {
-                    if (pmInst.WinProjectTitle == selsected & pmInst.WinProjectTitle != pmInst.ProcID.ToString())
+                    if (pmInst.WinProjectTitle == selected & pmInst.WinProjectTitle != pmInst.ProcID.ToString())
                     {
                         // Find returns the first instance with this title, so two instances with
                         // identical titles resolve to the earlier one.
-                        InternalStatic.ActivePMInstance = InternalStatic.PMInstanceList.Find(x => x.WinProjectTitle == selsected);
+                        InternalStatic.ActivePMInstance = InternalStatic.PMInstanceList.Find(x => x.WinProjectTitle == selected);
                         PMGeneral.PMResetInit(InternalStatic.ActivePMInstance);
                         Log.Echo($"PM selected: ({InternalStatic.ActivePMInstance.ProcID}) {InternalStatic.ActivePMInstance.PMVersion}");
                         break;
@@ -454,8 +454,7 @@ namespace Library_PM_FAC.Views
             // Ticks are read from the bound Item objects, which CheckBox.IsChecked updates because
             // that property binds two-way by default.
             var selectedItems = from item in ((IEnumerable<Item>)ItemsListBox.ItemsSource).ToList() where item.IsChecked select item;
-            List<Item> returnList = selectedItems.ToList();
-            return returnList;
+            return selectedItems.ToList();
         }
         private void UIToggle_SwapListSelected_Click(object sender, RoutedEventArgs e)
         {
